@@ -3,6 +3,7 @@ using QuaviNix.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace QuaviNix
 {
     public partial class App : Xamarin.Forms.Application

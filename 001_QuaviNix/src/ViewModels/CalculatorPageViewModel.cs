@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using QuaviNix.Helpers;
 using QuaviNix.Model;
-using QuaviNix.Models;
 using QuaviNix.Views;
 
 namespace QuaviNix.ViewModels

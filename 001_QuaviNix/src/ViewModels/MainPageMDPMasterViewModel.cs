@@ -6,7 +6,6 @@ using Microcharts;
 using SkiaSharp;
 using QuaviNix.Helpers;
 using QuaviNix.Model;
-using QuaviNix.Models;
 using QuaviNix.Views;
 
 namespace QuaviNix.ViewModels

@@ -15,7 +15,7 @@ namespace QuaviNix.Views
             InitializeComponent();
         }
 
-        async Task CancelButton_ClickedAsync(object sender, EventArgs e)
+        async void CancelButton_ClickedAsync(object sender, EventArgs e)
         {
             await GoBack();
         }
@@ -63,7 +63,7 @@ namespace QuaviNix.Views
             await Navigation.PopModalAsync();
         }
 
-        async Task QRButton_ClickedAsync(object sender, EventArgs e)
+        async void QRButton_ClickedAsync(object sender, EventArgs e)
         {
             var abortButton = new Button
             {

@@ -203,7 +203,7 @@ namespace QuaviNix.Views.CustomViews
 		}
 
 		// This method displays the UI converstion dashboard
-		async Task ConfigButton_ClickedAsync(object sender, EventArgs e)
+		async void ConfigButton_ClickedAsync(object sender, EventArgs e)
 		{
 			// The config button stays disabled while the panel is open. The done handler
 			// re-enables it.
@@ -220,7 +220,7 @@ namespace QuaviNix.Views.CustomViews
 		}
 
 		// This method completes the UI conversion dashboard animation and resets related visual properties
-		async Task ConfigDoneButton_ClickedAsync(object sender, EventArgs e)
+		async void ConfigDoneButton_ClickedAsync(object sender, EventArgs e)
 		{
 			// Begin animation
 			await ConfigGrid.TranslateTo(-this.Width, 0, 500, Easing.CubicIn);
