@@ -26,6 +26,7 @@ namespace Services
         readonly X509Certificate2 _ca;
         readonly Dictionary<string, Func<Request, Response>> _hosts;
         readonly Dictionary<string, X509Certificate2> _certificates = new Dictionary<string, X509Certificate2>();
+        readonly HashSet<TcpClient> _clients = new HashSet<TcpClient>();
 
         public StubServer(int port, string dataDir)
         {
@@ -48,7 +49,16 @@ namespace Services
 
         public PaymentProcessor Processor { get; }
 
-        public void Dispose() => _listener.Stop();
+        /// <summary>
+        /// Stops listening and ends the open connections, as a server that goes down does.
+        /// </summary>
+        public void Dispose()
+        {
+            _listener.Stop();
+            lock (_clients)
+                foreach (var client in _clients)
+                    client.Close();
+        }
 
         async Task AcceptAsync()
         {
@@ -59,10 +69,12 @@ namespace Services
                 {
                     client = await _listener.AcceptTcpClientAsync();
                 }
-                catch (ObjectDisposedException)
+                catch (Exception e) when (e is ObjectDisposedException || e is SocketException)
                 {
                     return;
                 }
+                lock (_clients)
+                    _clients.Add(client);
                 _ = Task.Run(() => ServeAsync(client));
             }
         }
@@ -96,14 +108,12 @@ namespace Services
                             await WriteAsync(tls, handler(request));
                     }
                 }
-                catch (IOException)
+                catch (Exception e) when (e is IOException || e is ObjectDisposedException)
                 {
-                    // The client went away.
+                    // The client went away, or the server was stopped.
                 }
-                catch (Exception e)
-                {
-                    Console.Error.WriteLine(e);
-                }
+                lock (_clients)
+                    _clients.Remove(client);
             }
         }
 
