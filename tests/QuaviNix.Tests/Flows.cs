@@ -58,7 +58,7 @@ namespace QuaviNix.Tests
         /// <summary>
         /// Saves the processor account through the accounts page and its edit page.
         /// </summary>
-        public static void SetAccount(string apiKey, string prefix = "")
+        public static Page SetAccount(string apiKey, string prefix = "")
         {
             var accounts = OpenAccounts();
             bool editing = Phone.Run(() => PersistentDataManager.Instance.PersistentData.OpenNodeConfig != null);
@@ -72,6 +72,7 @@ namespace QuaviNix.Tests
                 edit.Button(AppResources.ONConfig_Save).Tap();
             });
             Phone.WaitUntil(() => Phone.Top == accounts, "the accounts page");
+            return accounts;
         }
 
         public static void RemoveAccount()
@@ -84,14 +85,19 @@ namespace QuaviNix.Tests
             Phone.WaitUntil(() => PersistentDataManager.Instance.PersistentData.OpenNodeConfig == null, "the account gone");
         }
 
-        public static CreateTicketPage CreateTicketPage()
+        public static CreateTicketPage CreateTicketPage() => (CreateTicketPage)ChargeTab(1);
+
+        /// <summary>
+        /// Opens the charge section at its first page and chooses the tab.
+        /// </summary>
+        public static Page ChargeTab(int tab)
         {
-            Phone.Home(AppResources.Master_Charge);
+            var page = Phone.Home(AppResources.Master_Charge);
             return Phone.Run(() =>
             {
-                var tabs = (TabbedPage)((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).CurrentPage;
-                tabs.CurrentPage = tabs.Children[1];
-                return (CreateTicketPage)tabs.CurrentPage;
+                var tabs = (TabbedPage)page.Parent;
+                tabs.CurrentPage = tabs.Children[tab];
+                return tabs.CurrentPage;
             });
         }
 

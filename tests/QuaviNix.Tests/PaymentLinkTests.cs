@@ -14,7 +14,7 @@ namespace QuaviNix.Tests
 
         PaymentLinkPage Generate(string walletName, string currency, string premium, string amount)
         {
-            var page = (PaymentLinkPage)phone.Home(AppResources.Master_Charge);
+            var page = (PaymentLinkPage)Flows.ChargeTab(0);
             phone.Run(() =>
             {
                 Flows.Fill(page.Find<AmountInput>(), currency, premium, amount);

@@ -108,6 +108,8 @@ namespace QuaviNix.Tests
 
         public void ForgetAlerts() => _alerts.Clear();
 
+        public int AlertsWaiting => _alerts.Count;
+
         /// <summary>
         /// The stand-in services go down while the work runs and come back on the same port.
         /// </summary>

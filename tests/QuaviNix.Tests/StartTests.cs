@@ -10,29 +10,26 @@ namespace QuaviNix.Tests
     {
         readonly Phone phone = Phone.Instance;
 
+        Page Section => phone.Run(() => ((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).RootPage);
+
         [Fact]
-        public void TheSideMenuOpensEachSectionOverThePricesAndKeepsItsStack()
+        public void TheSideMenuOpensEachSectionOverThePricesAndASectionKeepsItsStack()
         {
-            var titles = phone.Run(() => ((MainPageMDPMaster)((FlyoutPage)Application.Current.MainPage).Flyout).ListView.ItemsSource
-                .Cast<MainPageMDPMenuItem>().Select(item => item.Title).ToArray());
-            Assert.Equal(new[] { "Prices", "Calc", "Charge", "My tickets", "My Wallets", "About" }, titles);
+            var menu = phone.Run(() => ((MainPageMDPMaster)((FlyoutPage)Application.Current.MainPage).Flyout).ListView.ItemsSource
+                .Cast<MainPageMDPMenuItem>().ToArray());
+            Assert.Equal(new[] { "Prices", "Calc", "Charge", "My tickets", "My Wallets", "About" }, menu.Select(item => item.Title));
             var prices = phone.Open(AppResources.Master_Prices);
             Assert.IsType<PricesPage>(prices);
+            foreach (var item in menu)
+            {
+                phone.Open(item.Title);
+                Assert.IsType(item.TargetType, Section);
+            }
 
-            Assert.IsType<CalculatorPage>(phone.Open(AppResources.Master_Calc));
-            Assert.IsType<PaymentLinkPage>(phone.Open(AppResources.Master_Charge));
-            Assert.IsType<OpenNodeTicketsPage>(phone.Open(AppResources.Master_MyTickets));
-            Assert.IsType<AboutPage>(phone.Open(AppResources.Master_about));
-            var wallets = phone.Open(AppResources.Master_MyWallets);
-            Assert.IsType<WalletsPage>(wallets);
-
-            // A page pushed in a section is still on top when the section is chosen again.
-            phone.Run(() => wallets.Navigation.PushAsync(new AboutPage()));
-            phone.Open(AppResources.Master_Prices);
-            Assert.Same(prices, phone.Top);
-            Assert.IsType<AboutPage>(phone.Open(AppResources.Master_MyWallets));
-            phone.Run(() => wallets.Navigation.PopAsync());
-            Assert.Same(wallets, phone.Top);
+            var accounts = Flows.OpenAccounts();
+            Assert.IsType<TicketAccountsPage>(accounts);
+            Assert.Same(prices, phone.Open(AppResources.Master_Prices));
+            Assert.Same(accounts, phone.Open(AppResources.Master_Charge));
         }
     }
 }

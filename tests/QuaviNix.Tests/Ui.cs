@@ -52,11 +52,17 @@ namespace QuaviNix.Tests
         public static IEnumerable<Cell> Cells(this ListView list) =>
             Enumerable.Range(0, list.TemplatedItems.Count).Select(i => list.TemplatedItems[i]);
 
+        public static void Shows(this string shown, string expected) =>
+            Assert.True(shown.Contains(expected), "expected «" + expected + "» in «" + shown + "»");
+
         /// <summary>
         /// Every text the element shows, in order.
         /// </summary>
         public static string Text(this Element root) =>
-            string.Join(" | ", root.Descendants().OfType<Label>().Where(label => label.Shown())
-                .Select(label => label.Text ?? label.FormattedText?.ToString()));
+            string.Join(" | ", InOrder(root).OfType<Label>().Where(label => label.Shown())
+                .Select(label => label.Text ?? label.FormattedText?.ToString()).Where(text => !string.IsNullOrEmpty(text)));
+
+        public static IEnumerable<Element> InOrder(this Element element) =>
+            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(InOrder));
     }
 }
