@@ -49,15 +49,14 @@ namespace QuaviNix.Tests
             phone.ForgetAlerts();
             int tickets = phone.Run(() => PersistentDataManager.Instance.PersistentData.OpenNodeTickets.Count);
             Flows.CreateTicket("10", "refused");
-            var alert = phone.Answer(false);
-            Assert.Equal(AppResources.Error_CreatingOpenNodeTicket, alert.Title);
+            var alert = phone.Answer(false, AppResources.Error_CreatingOpenNodeTicket);
             Assert.Equal("Invalid API key", alert.Message);
 
             Flows.SetAccount(Flows.ApiKey);
             phone.WithServicesDown(() =>
             {
                 Flows.CreateTicket("10", "offline");
-                Assert.Equal(AppResources.Error_ConnectionOpenNode, phone.Answer(false).Message);
+                Assert.Equal(AppResources.Error_ConnectionOpenNode, phone.Answer(false, AppResources.Error_CreatingOpenNodeTicket).Message);
             });
             Assert.Equal(tickets, phone.Run(() => PersistentDataManager.Instance.PersistentData.OpenNodeTickets.Count));
             Assert.IsType<CreateTicketPage>(phone.Top);

@@ -81,7 +81,7 @@ namespace QuaviNix.Tests
                 return;
             var accounts = OpenAccounts();
             Phone.Run(() => accounts.Button(AppResources.TicketAccounts_Remove).Tap());
-            Phone.Answer(true);
+            Phone.Answer(true, AppResources.TicketAccounts_DeleteOpenNode);
             Phone.WaitUntil(() => PersistentDataManager.Instance.PersistentData.OpenNodeConfig == null, "the account gone");
         }
 

@@ -96,12 +96,23 @@ namespace QuaviNix.Tests
         }
 
         /// <summary>
-        /// Waits for the next alert and answers it with its accept (true) or cancel button.
+        /// Waits for the alert with that title and answers it with its accept (true) or cancel
+        /// button; alerts with other titles, such as those of a refresh that still runs, are
+        /// dismissed.
         /// </summary>
-        public AlertArguments Answer(bool accept)
+        public AlertArguments Answer(bool accept, string title)
         {
             AlertArguments alert = null;
-            WaitUntil(() => _alerts.TryDequeue(out alert), "an alert");
+            WaitUntil(() =>
+            {
+                while (_alerts.TryDequeue(out alert))
+                {
+                    if (alert.Title == title)
+                        return true;
+                    alert.SetResult(false);
+                }
+                return false;
+            }, "the alert " + title);
             alert.SetResult(accept);
             return alert;
         }
@@ -145,6 +156,11 @@ namespace QuaviNix.Tests
         /// </summary>
         public Page Home(string menuTitle)
         {
+            Run(() =>
+            {
+                while (Application.Current.MainPage.Navigation.ModalStack.Count > 0)
+                    Application.Current.MainPage.Navigation.PopModalAsync();
+            });
             Open(menuTitle);
             Run(() => ((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).PopToRootAsync());
             return Top;

@@ -57,8 +57,7 @@ namespace QuaviNix.Tests
             phone.WithServicesDown(() =>
             {
                 phone.Run(() => page.Tap(AppResources.Toolbar_Refresh));
-                var titles = new[] { phone.Answer(false), phone.Answer(false) }.Select(alert => alert.Title).OrderBy(title => title);
-                Assert.Equal(new[] { AppResources.Error_Historical, AppResources.Error_GettingPrices }.OrderBy(title => title), titles);
+                Assert.Equal(AppResources.Error_ConnectionQuaviNix, phone.Answer(false, AppResources.Error_GettingPrices).Message);
                 phone.WaitUntil(() => !viewModel.IsPricesBusy, "the refresh");
                 Assert.Contains(AppResources.Prices_NoHistorical, phone.Run(() => page.Text()));
                 Assert.Equal("...", viewModel.BtcEur);

@@ -44,10 +44,10 @@ namespace QuaviNix.Tests
             phone.Run(() => phone.Top.Button(AppResources.ONConfig_Cancel).Tap());
 
             phone.Run(() => accounts.Button(AppResources.TicketAccounts_Remove).Tap());
-            Assert.Equal(AppResources.TicketAccounts_DeleteOpenNodeAreYourSure, phone.Answer(false).Message);
+            Assert.Equal(AppResources.TicketAccounts_DeleteOpenNodeAreYourSure, phone.Answer(false, AppResources.TicketAccounts_DeleteOpenNode).Message);
             Assert.NotNull(phone.Run(() => PersistentDataManager.Instance.PersistentData.OpenNodeConfig));
             phone.Run(() => accounts.Button(AppResources.TicketAccounts_Remove).Tap());
-            phone.Answer(true);
+            phone.Answer(true, AppResources.TicketAccounts_DeleteOpenNode);
             Assert.Null(phone.Run(() => PersistentDataManager.Instance.PersistentData.OpenNodeConfig));
             Assert.Contains(AppResources.TicketAccounts_NoONAccount, phone.Run(() => accounts.Text()));
         }

@@ -40,7 +40,7 @@ namespace QuaviNix.Tests
             phone.Run(() => phone.Top.Navigation.PopAsync());
 
             phone.Run(() => page.Tap(AppResources.Toolbar_RemoveTicket));
-            Assert.StartsWith(AppResources.Tickets_AboutToRemoveTicket, phone.Answer(true).Message);
+            Assert.Equal(string.Format(AppResources.Tickets_AboutToRemoveTicket, first.Date.ToLocalTime().DateTime), phone.Answer(true, AppResources.Tickets_RemoveTicket).Message);
             phone.WaitUntil(() => !viewModel.Tickets.Contains(first), "the ticket removed");
             Assert.DoesNotContain(first, phone.Run(() => PersistentDataManager.Instance.PersistentData.OpenNodeTickets));
         }
@@ -57,7 +57,7 @@ namespace QuaviNix.Tests
             {
                 phone.Run(() => page.Tap(AppResources.Toolbar_Refresh));
                 phone.WaitUntil(() => !((OpenNodeTicketsPageViewModel)page.BindingContext).IsPageBusy, "the refresh");
-                Assert.Equal(AppResources.Error_RefreshingOpenNodeTickets, phone.Answer(false).Title);
+                Assert.Equal(AppResources.OpenNodeTickets_ErrorRefreshingTickets, phone.Answer(false, AppResources.Error_RefreshingOpenNodeTickets).Message);
                 Thread.Sleep(300);
                 Assert.Equal(0, phone.AlertsWaiting);
             });

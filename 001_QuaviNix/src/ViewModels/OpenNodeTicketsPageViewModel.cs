@@ -80,7 +80,7 @@ namespace QuaviNix.ViewModels
         {
             if (await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(
                 AppResources.Tickets_RemoveTicket,
-                AppResources.Tickets_AboutToRemoveTicket + SelectedTicket.Date.ToLocalTime().DateTime.ToString(),
+                string.Format(AppResources.Tickets_AboutToRemoveTicket, SelectedTicket.Date.ToLocalTime().DateTime),
                 AppResources.Tickets_RemoveButton,
                 AppResources.Tickets_CancelButton)) 
             {

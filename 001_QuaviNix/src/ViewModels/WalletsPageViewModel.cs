@@ -107,7 +107,7 @@ namespace QuaviNix.ViewModels
 
 		private async void RemoveWallet()
 		{
-			var confirm = await Application.Current.MainPage.DisplayAlert(AppResources.Wallet_RemoveWallet, AppResources.Wallet_AboutToRemoveWallet + SelectedWallet.Name, AppResources.Wallet_RemoveWalletButton, AppResources.Wallet_CancelButton);
+			var confirm = await Application.Current.MainPage.DisplayAlert(AppResources.Wallet_RemoveWallet, string.Format(AppResources.Wallet_AboutToRemoveWallet, SelectedWallet.Name), AppResources.Wallet_RemoveWalletButton, AppResources.Wallet_CancelButton);
 
 			// Remove returns false if the wallet is already gone, and then the selection and state
 			// are left unchanged.
