@@ -18,10 +18,10 @@ namespace Android.App
         public ActivityThread(string dataDir)
         {
             DataDir = dataDir;
-            Current = this;
+            CurrentActivityThread = this;
         }
 
-        public static ActivityThread Current { get; private set; }
+        public static ActivityThread CurrentActivityThread { get; private set; }
 
         /// <summary>
         /// The app's own folder, where it keeps its saved properties.

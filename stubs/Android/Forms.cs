@@ -20,7 +20,7 @@ namespace Xamarin.Forms
     {
         public static void Init(Activity activity, Android.OS.Bundle bundle)
         {
-            var thread = ActivityThread.Current;
+            var thread = ActivityThread.CurrentActivityThread;
             Device.PlatformServices = new HeadlessPlatformServices(thread);
             Device.Info = new PhoneDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);

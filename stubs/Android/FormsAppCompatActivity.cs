@@ -20,7 +20,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             _application = application;
             application.SendStart();
-            ActivityThread.Current.AddIdleHandler(ShowPageOnScreen);
+            ActivityThread.CurrentActivityThread.AddIdleHandler(ShowPageOnScreen);
         }
 
         /// <summary>

@@ -117,6 +117,15 @@ namespace QuaviNix.Tests
             return alert;
         }
 
+        /// <summary>
+        /// Taps the toolbar item once it is enabled, as a user waits for it.
+        /// </summary>
+        public void Tap(Page page, string toolbarText)
+        {
+            WaitUntil(() => page.CanTap(toolbarText), toolbarText + " enabled");
+            Run(() => page.Tap(toolbarText));
+        }
+
         public void ForgetAlerts() => _alerts.Clear();
 
         public int AlertsWaiting => _alerts.Count;

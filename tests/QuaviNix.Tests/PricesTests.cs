@@ -56,13 +56,13 @@ namespace QuaviNix.Tests
             phone.ForgetAlerts();
             phone.WithServicesDown(() =>
             {
-                phone.Run(() => page.Tap(AppResources.Toolbar_Refresh));
+                phone.Tap(page, AppResources.Toolbar_Refresh);
                 Assert.Equal(AppResources.Error_ConnectionQuaviNix, phone.Answer(false, AppResources.Error_GettingPrices).Message);
                 phone.WaitUntil(() => !viewModel.IsPricesBusy, "the refresh");
                 Assert.Contains(AppResources.Prices_NoHistorical, phone.Run(() => page.Text()));
                 Assert.Equal("...", viewModel.BtcEur);
             });
-            phone.Run(() => page.Tap(AppResources.Toolbar_Refresh));
+            phone.Tap(page, AppResources.Toolbar_Refresh);
             phone.WaitUntil(() => !viewModel.IsPricesBusy && viewModel.HistoricalAvailable, "the prices");
             Assert.DoesNotContain(AppResources.Prices_NoHistorical, phone.Run(() => page.Text()));
         }

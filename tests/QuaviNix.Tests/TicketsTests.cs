@@ -28,18 +28,18 @@ namespace QuaviNix.Tests
             Row(second).Shows("Second order | 30.000 EUR | " + AppResources.OpenNodeTickets_Status + " | " + AppResources.TicketStatus_ON_unpaid);
 
             Flows.Pay(((OpenNodeLNTicket)second).Id);
-            phone.Run(() => page.Tap(AppResources.Toolbar_Refresh));
+            phone.Tap(page, AppResources.Toolbar_Refresh);
             phone.WaitUntil(() => !viewModel.IsPageBusy, "the refresh");
             Assert.EndsWith(AppResources.TicketStatus_ON_paid, Row(second));
             Assert.EndsWith(AppResources.TicketStatus_ON_unpaid, Row(first));
 
             Assert.False(phone.Run(() => page.CanTap(AppResources.Toolbar_ViewTicket)));
             phone.Run(() => list.SelectedItem = first);
-            phone.Run(() => page.Tap(AppResources.Toolbar_ViewTicket));
+            phone.Tap(page, AppResources.Toolbar_ViewTicket);
             Assert.Same(first, phone.Run(() => phone.Top.Find<TicketStatusLabel>().Ticket));
             phone.Run(() => phone.Top.Navigation.PopAsync());
 
-            phone.Run(() => page.Tap(AppResources.Toolbar_RemoveTicket));
+            phone.Tap(page, AppResources.Toolbar_RemoveTicket);
             Assert.Equal(string.Format(AppResources.Tickets_AboutToRemoveTicket, first.Date.ToLocalTime().DateTime), phone.Answer(true, AppResources.Tickets_RemoveTicket).Message);
             phone.WaitUntil(() => !viewModel.Tickets.Contains(first), "the ticket removed");
             Assert.DoesNotContain(first, phone.Run(() => PersistentDataManager.Instance.PersistentData.OpenNodeTickets));
@@ -55,7 +55,7 @@ namespace QuaviNix.Tests
             phone.ForgetAlerts();
             phone.WithServicesDown(() =>
             {
-                phone.Run(() => page.Tap(AppResources.Toolbar_Refresh));
+                phone.Tap(page, AppResources.Toolbar_Refresh);
                 phone.WaitUntil(() => !((OpenNodeTicketsPageViewModel)page.BindingContext).IsPageBusy, "the refresh");
                 Assert.Equal(AppResources.OpenNodeTickets_ErrorRefreshingTickets, phone.Answer(false, AppResources.Error_RefreshingOpenNodeTickets).Message);
                 Thread.Sleep(300);

@@ -15,7 +15,7 @@ namespace QuaviNix.Tests
         {
             var wallets = phone.Home(AppResources.Master_MyWallets);
             phone.Run(() => wallets.Find<ListView>().SelectedItem = wallet);
-            phone.Run(() => wallets.Tap(AppResources.Toolbar_Transactions));
+            phone.Tap(wallets, AppResources.Toolbar_Transactions);
             var page = phone.Top;
             phone.WaitUntil(() => !((TransactionsPageViewModel)page.BindingContext).IsPageBusy, "the transactions");
             return page;
@@ -42,7 +42,7 @@ namespace QuaviNix.Tests
             var icons = phone.Run(() => page.Find<ListView>().Cells().Cast<ViewCell>().Skip(1).First().View.Descendants().OfType<Label>().Take(2).Select(label => label.TextColor).ToArray());
             Assert.Equal(new[] { Color.Red, Color.Orange }, icons);
 
-            phone.Run(() => page.Tap(AppResources.Toolbar_Refresh));
+            phone.Tap(page, AppResources.Toolbar_Refresh);
             phone.WaitUntil(() => !((TransactionsPageViewModel)page.BindingContext).IsPageBusy, "the refresh");
             Assert.Equal(6, phone.Run(() => page.Find<ListView>().Cells().Count()));
         }

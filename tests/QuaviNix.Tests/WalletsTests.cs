@@ -24,7 +24,7 @@ namespace QuaviNix.Tests
             var page = phone.Home(AppResources.Master_MyWallets);
             var viewModel = (WalletsPageViewModel)phone.Run(() => page.BindingContext);
             phone.Run(() => page.FindByName<CurrencyPicker>("CurrencyPicker").SelectedItem = "USD");
-            phone.Run(() => page.Tap(AppResources.Toolbar_Refresh));
+            phone.Tap(page, AppResources.Toolbar_Refresh);
             phone.WaitUntil(() => !viewModel.IsPageBusy, "the balances");
             var list = phone.Run(() => page.Find<ListView>());
             string Row(Wallet wallet) => phone.Run(() => list.Cells().Single(cell => cell.BindingContext == wallet).Text());
@@ -36,16 +36,16 @@ namespace QuaviNix.Tests
             Assert.Equal(CurrencyType.USD, phone.Run(() => PersistentDataManager.Instance.PersistentData.ReferenceFiat));
 
             phone.Run(() => list.SelectedItem = two);
-            phone.Run(() => page.Tap(AppResources.Toolbar_RemoveWallet));
+            phone.Tap(page, AppResources.Toolbar_RemoveWallet);
             Assert.Equal(string.Format(AppResources.Wallet_AboutToRemoveWallet, "Tips"), phone.Answer(false, AppResources.Wallet_RemoveWallet).Message);
             Assert.Contains(two, viewModel.Wallets);
-            phone.Run(() => page.Tap(AppResources.Toolbar_RemoveWallet));
+            phone.Tap(page, AppResources.Toolbar_RemoveWallet);
             phone.Answer(true, AppResources.Wallet_RemoveWallet);
             phone.WaitUntil(() => !viewModel.Wallets.Contains(two), "the wallet removed");
             Assert.Contains(one, phone.Run(() => PersistentDataManager.Instance.PersistentData.Wallets));
 
             phone.Run(() => list.SelectedItem = one);
-            phone.Run(() => page.Tap(AppResources.Toolbar_Transactions));
+            phone.Tap(page, AppResources.Toolbar_Transactions);
             Assert.Same(one, phone.Run(() => ((TransactionsPageViewModel)phone.Top.BindingContext).Wallet));
         }
 
@@ -53,7 +53,7 @@ namespace QuaviNix.Tests
         public void AScannedAddressLosesItsBitcoinPrefixAndALeftFormAsksFirst()
         {
             var wallets = phone.Home(AppResources.Master_MyWallets);
-            phone.Run(() => wallets.Tap(AppResources.Toolbar_AddWallet));
+            phone.Tap(wallets, AppResources.Toolbar_AddWallet);
             var page = (AddWalletPage)phone.Top;
             var create = phone.Run(() => page.Button(AppResources.AW_CreateWalletButton));
             phone.Run(() => page.FindByName<Entry>("NameEntry").Type("Scanned"));
