@@ -44,15 +44,13 @@ namespace QuaviNix.Tests
                     _crash = e;
                 }
             }) { IsBackground = true }.Start();
-            Activity = Run(() => _thread.LaunchMainActivity(Assembly.Load("QuaviNix.Droid")));
+            Run(() => _thread.LaunchMainActivity(Assembly.Load("QuaviNix.Droid")));
             WaitUntil(() => !ExchangeServiceConsumer.Instance.IsRatesBusy && !ExchangeServiceConsumer.Instance.IsHistoricalBusy, "the first prices");
         }
 
         public StubServer Services { get; private set; }
 
         public string DataDir { get; }
-
-        public Activity Activity { get; }
 
         public T Run<T>(Func<T> work)
         {
