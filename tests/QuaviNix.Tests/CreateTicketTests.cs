@@ -1,6 +1,7 @@
 using Localization.Resources;
 using QuaviNix.Helpers;
 using QuaviNix.Model;
+using QuaviNix.Services;
 using QuaviNix.Views;
 using QuaviNix.Views.CustomViews;
 using Xunit;
@@ -58,6 +59,8 @@ namespace QuaviNix.Tests
                 Flows.CreateTicket("10", "offline");
                 Assert.Equal(AppResources.Error_ConnectionOpenNode, phone.Answer(false, AppResources.Error_CreatingOpenNodeTicket).Message);
             });
+            // The key of the failed request is not sent with later ones.
+            Assert.Contains("Invalid API key", HttpService.PostAsync("https://api.opennode.co/orders", new StringContent("{\"price\":1000}")).Result);
             Assert.Equal(tickets, phone.Run(() => PersistentDataManager.Instance.PersistentData.OpenNodeTickets.Count));
             Assert.IsType<CreateTicketPage>(phone.Top);
         }

@@ -52,17 +52,12 @@ namespace QuaviNix.Services
 					response = await client.GetAsync(getPetition);
 				}
 				else {
+					// The authorization goes on this request alone, never on the shared client.
+					var request = new HttpRequestMessage(HttpMethod.Post, postURI) { Content = postContent };
 					if (auth != null) {
-						// The header is set on the shared client, so overlapping POSTs can send or
-						// clear each other's authorization.
-						client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(auth);
+						request.Headers.Authorization = new AuthenticationHeaderValue(auth);
 					}
-					response = await client.PostAsync(postURI, postContent);
-					if (auth != null) {
-						// Cleared after the POST so later GETs on the shared client do not carry
-						// the credential; if PostAsync throws, this line is skipped.
-						client.DefaultRequestHeaders.Authorization = null; //(the last Auth must get erased)
-					}
+					response = await client.SendAsync(request);
 				}
 				
 				// Any non-2xx status becomes an HTTPServiceException that carries the status code
