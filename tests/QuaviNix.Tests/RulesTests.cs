@@ -41,6 +41,8 @@ namespace QuaviNix.Tests
             Assert.Equal("-0.12345678", CurrencyUtils.BTCPretty(-0.123456789, true));
             Assert.Equal("12.346", CurrencyUtils.FiatPretty(12.3456));
             Assert.Equal("12.340", CurrencyUtils.FiatPretty(12.3456, true));
+            Assert.Equal("0.290", CurrencyUtils.FiatPretty(0.29, true));
+            Assert.Equal("0.29000000", CurrencyUtils.BTCPretty(0.29, true));
             Assert.Equal("1,234.57", CurrencyUtils.FiatPretty(1234.5678, false, 2));
 
             phone.Run(() =>
@@ -91,6 +93,21 @@ namespace QuaviNix.Tests
                 Assert.Equal(0, input.BitcoinAmount);
             });
             phone.Run(() => premium.Type("0"));
+        }
+
+        [Fact]
+        public void FractionalLitecoinRatesAreRead()
+        {
+            var rates = SimpleApiResponse.FromJson("{\"BTC\":{\"EUR\":90000.5,\"LTC\":1050.25},\"LTC\":{\"BTC\":0.00095}}");
+            Assert.Equal(1050.25, rates.Btc.Ltc);
+            Assert.Equal(0.00095, rates.Ltc.Btc);
+        }
+
+        [Fact]
+        public void ColoursAreWrittenRedGreenBlue()
+        {
+            Assert.Equal("#FF8000", Color.FromRgb(255, 128, 0).GetHexString());
+            Assert.Equal("#0000FFFF", Color.Blue.GetHexString(true));
         }
 
         [Fact]

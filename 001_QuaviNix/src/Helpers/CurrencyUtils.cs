@@ -44,9 +44,9 @@ namespace QuaviNix.Helpers
         {
             if (truncate)
             {
-                // Cuts toward zero rather than rounding: 0.123456789 gives about 0.12345678.
-                // Because % keeps the sign, negatives also move toward zero.
-                return btc - btc % 0.00000001;
+                // Cuts toward zero rather than rounding: 0.123456789 gives 0.12345678. Decimal
+                // keeps an amount such as 0.29 exact, so no satoshi is lost.
+                return (double)(Math.Truncate((decimal)btc * 100000000) / 100000000);
             }
             else
             {
@@ -58,8 +58,9 @@ namespace QuaviNix.Helpers
         {
             if (truncate)
             {
-                // Keeps two decimals, unlike rounding's three: 12.3456 gives about 12.34.
-                return fiat - fiat % 0.01;
+                // Keeps two decimals, unlike rounding's three: 12.3456 gives 12.34, and 0.29
+                // stays 0.29.
+                return (double)(Math.Truncate((decimal)fiat * 100) / 100);
             }
             else
             {

@@ -13,8 +13,8 @@ namespace QuaviNix.Helpers
             var b = (int)(color.B * 255);
             var a = (int)(color.A * 255);
 
-            // Channels are written blue, green, red, with alpha appended last only when requested.
-            var result = useAlpha ? $"#{b:X2}{g:X2}{r:X2}{a:X2}" : $"#{b:X2}{g:X2}{r:X2}";
+            // Channels are written red, green, blue, with alpha appended last only when requested.
+            var result = useAlpha ? $"#{r:X2}{g:X2}{b:X2}{a:X2}" : $"#{r:X2}{g:X2}{b:X2}";
             return result;
         }
 

@@ -32,10 +32,7 @@ namespace QuaviNix.Model {
         [JsonProperty("ETH")]
         public double Eth { get; set; }
 
-        /// <summary>
-        /// Read as an integer, so a fractional value in the response will not fit this property.
-        /// </summary>
         [JsonProperty("BTC")]
-        public long Btc { get; set; }
+        public double Btc { get; set; }
     }
 }

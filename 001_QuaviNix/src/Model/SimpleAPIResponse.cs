@@ -51,10 +51,7 @@ namespace QuaviNix.Model
 		[JsonProperty("ETH")]
 		public double Eth { get; set; }
 
-		/// <summary>
-		/// Declared as long, so a fractional LTC rate in the JSON will not fit this type.
-		/// </summary>
 		[JsonProperty("LTC")]
-		public long Ltc { get; set; }
+		public double Ltc { get; set; }
 	}
 }
