@@ -64,6 +64,23 @@ namespace QuaviNix.Tests
         }
 
         [Fact]
+        public void ATicketReplyWithoutDataIsAlertedAndTheRefreshEnds()
+        {
+            Flows.SetAccount(Flows.ApiKey);
+            var ticket = (OpenNodeLNTicket)((ViewTicketPage)Flows.CreateTicket("7", "Water")).Find<TicketStatusLabel>().Ticket;
+            var page = phone.Home(AppResources.Master_MyTickets);
+            var viewModel = (OpenNodeTicketsPageViewModel)phone.Run(() => page.BindingContext);
+            var orders = phone.Services.Processor.Orders;
+            var order = orders[ticket.Id.ToString()];
+            orders[ticket.Id.ToString()] = null;
+            phone.ForgetAlerts();
+            phone.Tap(page, AppResources.Toolbar_Refresh);
+            Assert.Equal(AppResources.OpenNodeTickets_ErrorRefreshingTickets, phone.Answer(false, AppResources.Error_RefreshingOpenNodeTickets).Message);
+            phone.WaitUntil(() => !viewModel.IsPageBusy && page.CanTap(AppResources.Toolbar_Refresh), "the refresh");
+            orders[ticket.Id.ToString()] = order;
+        }
+
+        [Fact]
         public void WithNoTicketsAHintIsShown()
         {
             Flows.SetAccount(Flows.ApiKey);

@@ -24,8 +24,18 @@ namespace QuaviNix.Tests
             var page = phone.Home(AppResources.Master_MyWallets);
             var viewModel = (WalletsPageViewModel)phone.Run(() => page.BindingContext);
             phone.Run(() => page.FindByName<CurrencyPicker>("CurrencyPicker").SelectedItem = "USD");
+            int mainThread = phone.Run(() => Environment.CurrentManagedThreadId);
+            var busyThreads = new System.Collections.Concurrent.ConcurrentBag<int>();
+            viewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(viewModel.IsPageBusy))
+                    busyThreads.Add(Environment.CurrentManagedThreadId);
+            };
             phone.Tap(page, AppResources.Toolbar_Refresh);
             phone.WaitUntil(() => !viewModel.IsPageBusy, "the balances");
+            // The busy state reaches the view on the main thread.
+            Assert.NotEmpty(busyThreads);
+            Assert.All(busyThreads, thread => Assert.Equal(mainThread, thread));
             var list = phone.Run(() => page.Find<ListView>());
             string Row(Wallet wallet) => phone.Run(() => list.Cells().Single(cell => cell.BindingContext == wallet).Text());
 

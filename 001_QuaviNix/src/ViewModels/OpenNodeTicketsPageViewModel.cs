@@ -139,19 +139,18 @@ namespace QuaviNix.ViewModels
 
                 var status = OpenNode.TicketInfo(t.Id);
                 ++TicketsRefreshing;
-                // The continuation may run on a worker thread, which is why UpdateTicket locks
-                // around the shared counter and error flag.
+                // The continuation may run on a worker thread, so UpdateTicket is handed to the UI
+                // thread, where the loop counts the requests.
                 status.ContinueWith(antecedentTask => 
-                    UpdateTicket(t, antecedentTask)
+                    Device.BeginInvokeOnMainThread(() => UpdateTicket(t, antecedentTask))
                 );
             }
         }
         void UpdateTicket(OpenNodeLNTicket t, System.Threading.Tasks.Task<OpenNodeCreateTicketApiResponse> antecedentTask) {
-            if (antecedentTask.Exception == null)
+            // A failed or cancelled request, or a reply without data, is reported as an error.
+            if (antecedentTask.Status == System.Threading.Tasks.TaskStatus.RanToCompletion && antecedentTask.Result.Data != null)
             {
                 var ticketdata = antecedentTask.Result;
-                // Result is read only when the task did not fault; a reply with null Data would
-                // throw inside the continuation.
                 t.Status = ticketdata.Data.Status;
                 //For the moment, nothing else in the reply is interesting
                 if (ticketdata.Data.LightningInvoice != null)

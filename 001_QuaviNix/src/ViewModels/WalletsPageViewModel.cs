@@ -142,10 +142,11 @@ namespace QuaviNix.ViewModels
 				// Incremented before the continuation is attached, so a fast completion cannot
 				// drive the counter below zero.
 				WalletsRefreshing++;
-				// The continuation runs on a thread-pool thread, not the UI thread.
+				// The continuation runs on a thread-pool thread, so the update is handed to the UI
+				// thread, where the counter is also incremented.
 				walletDataTask.ContinueWith((antecedentTask) =>
 				{
-					UpdateWalletWithDetails(w, antecedentTask);
+					Device.BeginInvokeOnMainThread(() => UpdateWalletWithDetails(w, antecedentTask));
 				});
 			}
 		}
@@ -157,7 +158,7 @@ namespace QuaviNix.ViewModels
 		void UpdateWalletWithDetails(Wallet w, Task<WalletDetailsApiResponse> antecedentTask)
 		{
 			// Check if the Task is finished succefully, if not, we only calculate the converted values again.
-			if (antecedentTask.Exception == null)
+			if (antecedentTask.Status == TaskStatus.RanToCompletion)
 			{
 				var resultTask = antecedentTask.Result;
 				// The service reports satoshis, and one satoshi is 1e-8 BTC, so 4433416 becomes
