@@ -1,5 +1,6 @@
 using Localization.Resources;
 using Microcharts.Forms;
+using QuaviNix.Model;
 using QuaviNix.ViewModels;
 using Xamarin.Forms;
 using Xunit;
@@ -46,6 +47,23 @@ namespace QuaviNix.Tests
             phone.Run(() => page.FindByName<Picker>("CurrencyPicker").SelectedItem = "USD");
             Assert.Contains(AppResources.Prices_End + " | " + Chart(Flows.Rate("USD")), phone.Run(() => page.Text()));
             phone.Run(() => page.FindByName<Picker>("CurrencyPicker").SelectedItem = "EUR");
+
+            // A currency without history gives an empty chart.
+            phone.Run(() =>
+            {
+                var history = ExchangeModel.HistoricalAPIResponse;
+                ExchangeModel.HistoricalAPIResponse = new HistoricalApiResponse { BtcEur = new SortedDictionary<string, string>() };
+                try
+                {
+                    page.Button("7D").Tap();
+                    Assert.Empty(page.Find<ChartView>().Chart.Entries);
+                }
+                finally
+                {
+                    ExchangeModel.HistoricalAPIResponse = history;
+                    page.Button("7D").Tap();
+                }
+            });
         }
 
         [Fact]

@@ -262,9 +262,9 @@ namespace QuaviNix.ViewModels
 
                 float maxresult = 1;
 
-                // First() and Last() throw if the selected history is empty.
-                if (float.TryParse(history2.First().Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float openV) &&
-                    float.TryParse(history2.Last().Value, NumberStyles.Float, CultureInfo.InvariantCulture, out maxresult))
+                // An empty history gives no first or last value, so nothing parses.
+                if (float.TryParse(history2.FirstOrDefault().Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float openV) &&
+                    float.TryParse(history2.LastOrDefault().Value, NumberStyles.Float, CultureInfo.InvariantCulture, out maxresult))
                 {
                     ChartOpen = CurrencyUtils.FiatPretty(openV, false, 2);
                     ChartClose = CurrencyUtils.FiatPretty(maxresult, false, 2);
@@ -283,8 +283,8 @@ namespace QuaviNix.ViewModels
                 {
                     // When either end does not parse, the raw strings are shown and no change is
                     // reported.
-                    ChartOpen = history2.First().Value;
-                    ChartClose = history2.Last().Value;
+                    ChartOpen = history2.FirstOrDefault().Value;
+                    ChartClose = history2.LastOrDefault().Value;
                     ChartChange = "";
                 }
 
