@@ -92,13 +92,10 @@ namespace QuaviNix.ViewModels
 			}
 		}
 
-		/// <summary>
-		/// Changing the premium does not clear the ready flag, unlike the other inputs.
-		/// </summary>
 		public double PremiumPercent
 		{
 			get { return _premiumPercent; }
-			set { _premiumPercent = value; }
+			set { _premiumPercent = value; IsTicketReady = false; }
 		}
 
 		public bool IsTicketReady
@@ -131,7 +128,7 @@ namespace QuaviNix.ViewModels
 				// Amount has at most eight decimals and always a dot separator, e.g. 0.00125 gives
 				// amount=0.00125; the message holds the fiat value and currency joined by an
 				// encoded space.
-				PaymentLink += "?amount=" + TicketValue.ToString("0.########").Replace(",", ".") + "&message=" + FiatValue + "%20" + SelectedCurrency;
+				PaymentLink += "?amount=" + TicketValue.ToString("0.########").Replace(",", ".") + "&message=" + FiatValue.ToString().Replace(",", ".") + "%20" + SelectedCurrency;
 				if (PremiumPercent != 0)
 				{
 					string percentString = "%20";

@@ -94,8 +94,8 @@ namespace QuaviNix.Views
                     var bitcoinAdress = result.Text;
                     if (bitcoinAdress.StartsWith("bitcoin:"))
                     {
-                        // Eight is the length of "bitcoin:", so "bitcoin:xyz" becomes "xyz".
-                        bitcoinAdress = bitcoinAdress.Substring(8);
+                        // Eight is the length of "bitcoin:", so "bitcoin:xyz?amount=1" becomes "xyz".
+                        bitcoinAdress = bitcoinAdress.Substring(8).Split('?')[0];
                     }
                     AddressEntry.Text = bitcoinAdress;
                 });
