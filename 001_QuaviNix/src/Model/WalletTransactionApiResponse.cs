@@ -18,25 +18,25 @@ namespace QuaviNix.Model
 
 			// Uses the default settings, so the DateTimeOffset fields go through normal Json.NET
 			// date parsing.
-			BlockCypherAddressResponse _response = JsonConvert.DeserializeObject<BlockCypherAddressResponse>(response);
+			BlockCypherAddressResponse addressResponse = JsonConvert.DeserializeObject<BlockCypherAddressResponse>(response);
 
 			// Satoshis to BTC: 150000000 sat * 1e-8 = 1.5.
-			result.Pending = (_response.unconfirmed_balance) * 0.00000001;
-			result.ConfirmedBalance = (_response.balance) * 0.00000001;
+			result.Pending = (addressResponse.unconfirmed_balance) * 0.00000001;
+			result.ConfirmedBalance = (addressResponse.balance) * 0.00000001;
 
 			// Unconfirmed refs are added first, so pending items come before confirmed ones in the
 			// list.
-			if (_response.unconfirmed_txrefs != null)
+			if (addressResponse.unconfirmed_txrefs != null)
 			{
-				foreach (Txref txref in _response.unconfirmed_txrefs)
+				foreach (Txref txref in addressResponse.unconfirmed_txrefs)
 				{
 					AddTransaction(result, txref);
 				}
 			}
 
-			if (_response.txrefs != null)
+			if (addressResponse.txrefs != null)
 			{
-				foreach (Txref txref in _response.txrefs)
+				foreach (Txref txref in addressResponse.txrefs)
 				{
 					AddTransaction(result, txref);
 				}
@@ -45,51 +45,51 @@ namespace QuaviNix.Model
 			return result;
 		}
 
-		private static void AddTransaction(WalletTransactionAPIResponse res, Txref transaction)
+		private static void AddTransaction(WalletTransactionAPIResponse res, Txref txref)
 		{
-			var _transaction = new Transaction();
-			_transaction.Hash = transaction.tx_hash;
-			_transaction.Confirmations = transaction.confirmations;
-			_transaction.Block = transaction.block_height;
+			var transaction = new Transaction();
+			transaction.Hash = txref.tx_hash;
+			transaction.Confirmations = txref.confirmations;
+			transaction.Block = txref.block_height;
 			
-			_transaction.Amount = transaction.value * 0.00000001;
+			transaction.Amount = txref.value * 0.00000001;
 			
 			// tx_input_n of -1 marks an output to this address, which counts as received.
-			if (transaction.tx_input_n == -1)
+			if (txref.tx_input_n == -1)
 			{
-				_transaction.Type = TransactionType.received;
+				transaction.Type = TransactionType.received;
 			}
 			else
 			{
-				_transaction.Type = TransactionType.sent;
+				transaction.Type = TransactionType.sent;
 			}
 
 			// A double spend counts as invalid even when it shows confirmations.
-			if (transaction.double_spend)
+			if (txref.double_spend)
 			{
-				_transaction.Status = TransactionStatus.invalid;
+				transaction.Status = TransactionStatus.invalid;
 			}
-			else if (transaction.confirmations >= 1)
+			else if (txref.confirmations >= 1)
 			{
-				_transaction.Status = TransactionStatus.confirmed;
+				transaction.Status = TransactionStatus.confirmed;
 			}
 			else
 			{
-				_transaction.Status = TransactionStatus.unconfirmed;
+				transaction.Status = TransactionStatus.unconfirmed;
 			}
 
 			// An invalid transaction gets no timestamp and keeps the default DateTimeOffset.
-			if (_transaction.Status == TransactionStatus.confirmed)
+			if (transaction.Status == TransactionStatus.confirmed)
 			{
 				// Value throws if the reply omits the matching timestamp.
-				_transaction.TimeStamp = transaction.confirmed.Value;
+				transaction.TimeStamp = txref.confirmed.Value;
 			}
-			else if (_transaction.Status == TransactionStatus.unconfirmed)
+			else if (transaction.Status == TransactionStatus.unconfirmed)
 			{
-				_transaction.TimeStamp = transaction.received.Value;
+				transaction.TimeStamp = txref.received.Value;
 			}
 
-			res.Transactions.Add(_transaction);
+			res.Transactions.Add(transaction);
 		}
 	}
 }

@@ -219,16 +219,16 @@ namespace QuaviNix.ViewModels
                         return new LineChart();
                 }
 
-                IEnumerable<KeyValuePair<string, string>> history2;
+                IEnumerable<KeyValuePair<string, string>> historyInRange;
                 if (ChartRange > 0)
                 {
                     // Takes the last ChartRange entries in key order. When the range exceeds the
                     // count, Skip receives a negative number and returns everything.
-                    history2 = history.Skip(history.Count - ChartRange);
+                    historyInRange = history.Skip(history.Count - ChartRange);
                 }
                 else
                 {
-                    history2 = history;
+                    historyInRange = history;
                 }
 
                 var entries = new List<Microcharts.Entry>();
@@ -237,11 +237,11 @@ namespace QuaviNix.ViewModels
                 var min = new Microcharts.Entry(float.MaxValue);
                 var max = new Microcharts.Entry(float.MinValue);
 
-                foreach (var kvp in history2)
+                foreach (var kvp in historyInRange)
                 {
-                    if (float.TryParse(kvp.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float val24))
+                    if (float.TryParse(kvp.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float pointValue))
                     {
-                        var entry = new Microcharts.Entry((float)val24)
+                        var entry = new Microcharts.Entry((float)pointValue)
                         {
                             Color = SKColor.Parse("#D3B44E")
                         };
@@ -260,46 +260,46 @@ namespace QuaviNix.ViewModels
                 ChartMax = CurrencyUtils.FiatPretty(max.Value, false, 2);
                 ChartMin = CurrencyUtils.FiatPretty(min.Value, false, 2);
 
-                float maxresult = 1;
+                float closeV = 1;
 
                 // An empty history gives no first or last value, so nothing parses.
-                if (float.TryParse(history2.FirstOrDefault().Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float openV) &&
-                    float.TryParse(history2.LastOrDefault().Value, NumberStyles.Float, CultureInfo.InvariantCulture, out maxresult))
+                if (float.TryParse(historyInRange.FirstOrDefault().Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float openV) &&
+                    float.TryParse(historyInRange.LastOrDefault().Value, NumberStyles.Float, CultureInfo.InvariantCulture, out closeV))
                 {
                     ChartOpen = CurrencyUtils.FiatPretty(openV, false, 2);
-                    ChartClose = CurrencyUtils.FiatPretty(maxresult, false, 2);
+                    ChartClose = CurrencyUtils.FiatPretty(closeV, false, 2);
                     // Percentage change from first to last point, rounded to two places, e.g. open
                     // 100 and close 110 gives 10, shown as "▲10%". An open of 0 yields infinity or
                     // NaN.
-                    double val = Math.Round((((maxresult - openV) / openV) * 100), 2);
-                    if (val >= 0)
+                    double changePercent = Math.Round((((closeV - openV) / openV) * 100), 2);
+                    if (changePercent >= 0)
                         ChartChange = "▲";
                     else
                         ChartChange = "▼";
 
-                    ChartChange += val + "%";
+                    ChartChange += changePercent + "%";
                 }
                 else
                 {
                     // When either end does not parse, the raw strings are shown and no change is
                     // reported.
-                    ChartOpen = history2.FirstOrDefault().Value;
-                    ChartClose = history2.LastOrDefault().Value;
+                    ChartOpen = historyInRange.FirstOrDefault().Value;
+                    ChartClose = historyInRange.LastOrDefault().Value;
                     ChartChange = "";
                 }
 
                 // Label size per platform: desktop targets use 16, everything else 34.
-                float txsSize;
+                float labelTextSize;
                 switch (Device.RuntimePlatform)
                 {
                     case Device.macOS:
                     case Device.UWP:
-                        txsSize = 16.0f;
+                        labelTextSize = 16.0f;
                         break;
                     case Device.Android:
                     case Device.iOS:
                     default:
-                        txsSize = 34.0f;
+                        labelTextSize = 34.0f;
                         break;
                 }
 
@@ -310,7 +310,7 @@ namespace QuaviNix.ViewModels
                     LineMode = LineMode.Straight,
                     Margin = 5,
                     BackgroundColor = SKColor.Empty,
-                    LabelTextSize = txsSize,
+                    LabelTextSize = labelTextSize,
                 };
 
                 return chart;

@@ -121,14 +121,14 @@ namespace QuaviNix.ViewModels
 					return;
 				}
 
-				string errorMortal;
+				string errorMessage;
 				// A client-side exception means the request never got an answer, which is shown as
 				// "unreachable" rather than "not working".
 				if (e.ErrorInfo.IsHttpClientException)
-					errorMortal = AppResources.Wallet_ErrorBlockchainUnreachable;
+					errorMessage = AppResources.Wallet_ErrorBlockchainUnreachable;
 				else
-					errorMortal = AppResources.Wallet_ErrorBlockchainNotWorking;
-				MessagingCenter.Send(this, "GetTransactionsError", errorMortal);
+					errorMessage = AppResources.Wallet_ErrorBlockchainNotWorking;
+				MessagingCenter.Send(this, "GetTransactionsError", errorMessage);
 			}
 			finally
 			{

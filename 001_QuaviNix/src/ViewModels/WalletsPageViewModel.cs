@@ -160,11 +160,11 @@ namespace QuaviNix.ViewModels
 			// Check if the Task is finished succefully, if not, we only calculate the converted values again.
 			if (antecedentTask.Status == TaskStatus.RanToCompletion)
 			{
-				var resultTask = antecedentTask.Result;
+				var walletDetails = antecedentTask.Result;
 				// The service reports satoshis, and one satoshi is 1e-8 BTC, so 4433416 becomes
 				// 0.04433416 BTC.
-				w.Details.Balance = resultTask.ConfirmedBalance * 1e-08;
-				w.Details.UnconfirmedBalance = resultTask.Pending * 1e-08;
+				w.Details.Balance = walletDetails.ConfirmedBalance * 1e-08;
+				w.Details.UnconfirmedBalance = walletDetails.Pending * 1e-08;
 			}
 			else
 			{
@@ -175,8 +175,8 @@ namespace QuaviNix.ViewModels
 					if (!WalletErrorShowing)
 					{
 						WalletErrorShowing = true;
-						var errorMortal = AppResources.Wallet_ErrorWalletDetailsUnavailable;
-						MessagingCenter.Send(this, "GetWalletError", errorMortal);
+						var errorMessage = AppResources.Wallet_ErrorWalletDetailsUnavailable;
+						MessagingCenter.Send(this, "GetWalletError", errorMessage);
 					}
 				}
 			}

@@ -21,11 +21,7 @@ namespace QuaviNix.Views.CustomViews
                 defaultBindingMode: BindingMode.OneWay,
                 propertyChanged: OnPropertyChanged);
 
-        /// <summary>
-        /// The registered name "ImageWidth" must match the property the XAML binding uses, even
-        /// though the field name is spelled differently.
-        /// </summary>
-        public static readonly BindableProperty ImageWitdhProperty =
+        public static readonly BindableProperty ImageWidthProperty =
             BindableProperty.Create("ImageWidth", typeof(int), typeof(QRForCharge), 500);
         
         public static readonly BindableProperty QRBackgroundColorProperty =
@@ -49,8 +45,8 @@ namespace QuaviNix.Views.CustomViews
 
         public int ImageWidth
         {
-            get { return (int)GetValue(ImageWitdhProperty); }
-            set { SetValue(ImageWitdhProperty, value); }
+            get { return (int)GetValue(ImageWidthProperty); }
+            set { SetValue(ImageWidthProperty, value); }
         }
 
         public Xamarin.Forms.Color QRBackgroundColor
