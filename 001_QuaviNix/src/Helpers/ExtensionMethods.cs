@@ -14,8 +14,7 @@ namespace QuaviNix.Helpers
             var a = (int)(color.A * 255);
 
             // Channels are written red, green, blue, with alpha appended last only when requested.
-            var result = useAlpha ? $"#{r:X2}{g:X2}{b:X2}{a:X2}" : $"#{r:X2}{g:X2}{b:X2}";
-            return result;
+            return useAlpha ? $"#{r:X2}{g:X2}{b:X2}{a:X2}" : $"#{r:X2}{g:X2}{b:X2}";
         }
 
         /// <summary>

@@ -181,15 +181,15 @@ namespace QuaviNix.ViewModels
                 // The entry being edited is skipped so the user's text is not reformatted while
                 // they type.
                 if (currentlyEditing != CurrencyType.VEF)
-                    VefEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.VEF), false, 3);
+                    VefEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.VEF), false, CurrencyUtils.FiatDecimals);
                 if (currentlyEditing != CurrencyType.VES)
-                    VesEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.VES), false, 3);
+                    VesEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.VES), false, CurrencyUtils.FiatDecimals);
                 if (currentlyEditing != CurrencyType.EUR)
-                    EurEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.EUR), false, 3);
+                    EurEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.EUR), false, CurrencyUtils.FiatDecimals);
                 if (currentlyEditing != CurrencyType.USD)
-                    UsdEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.USD), false, 3);
+                    UsdEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.USD), false, CurrencyUtils.FiatDecimals);
                 if (currentlyEditing != CurrencyType.ARS)
-                    ArsEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.ARS), false, 3);
+                    ArsEntryString = CurrencyUtils.FiatPretty(CurrencyUtils.CurrencyFromBTC(BtcValue, CurrencyType.ARS), false, CurrencyUtils.FiatDecimals);
             }
             // Also runs after a fiat edit succeeds, because setting BtcEntryString leads here.
             UpdateEntryTextColors(correct);

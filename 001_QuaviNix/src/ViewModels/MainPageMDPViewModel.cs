@@ -53,26 +53,22 @@ namespace QuaviNix.ViewModels
 
         void OnWalletRefreshErrorOcurred(WalletsPageViewModel sender, string message)
         {
-            string alertTitle = AppResources.Error_WalletDetails;
-            ShowErrorDialog(alertTitle, message);
+            ShowErrorDialog(AppResources.Error_WalletDetails, message);
         }
 
         void OnTransactionsErrorOcurred(TransactionsPageViewModel sender, string message)
         {
-            string alertTitle = AppResources.Error_TransactionList;
-            ShowErrorDialog(alertTitle, message);
+            ShowErrorDialog(AppResources.Error_TransactionList, message);
         }
 
         private void OnCreateOpenNodeTicketErrorOcurred(CreateTicketPageViewModel sender, string message)
         {
-            string alertTitle = AppResources.Error_CreatingOpenNodeTicket;
-            ShowErrorDialog(alertTitle, message);
+            ShowErrorDialog(AppResources.Error_CreatingOpenNodeTicket, message);
         }
 
 		private void OnRefreshOpenNodeTicketsErrorOcurred(OpenNodeTicketsPageViewModel sender, string message)
 		{
-			string alertTitle = AppResources.Error_RefreshingOpenNodeTickets;
-			ShowErrorDialog(alertTitle, message);
+			ShowErrorDialog(AppResources.Error_RefreshingOpenNodeTickets, message);
 		}
 
 		/// <summary>

@@ -86,8 +86,7 @@ namespace QuaviNix.ViewModels
             {
                 // Remove returns false if the ticket is no longer in the collection; the selection
                 // then stays and the page status is not refreshed.
-                bool success = Tickets.Remove(SelectedTicket);
-                if (success)
+                if (Tickets.Remove(SelectedTicket))
                 {
                     SelectedTicket = null;
                     UpdatePageStatus();
@@ -166,8 +165,7 @@ namespace QuaviNix.ViewModels
                     if (!TicketErrorShowing)
                     {
                         TicketErrorShowing = true;
-                        string message = AppResources.OpenNodeTickets_ErrorRefreshingTickets;
-                        MessagingCenter.Send(this, "RefreshOpenNodeTicketsError", message);
+                        MessagingCenter.Send(this, "RefreshOpenNodeTicketsError", AppResources.OpenNodeTickets_ErrorRefreshingTickets);
                     }
                 }
             }

@@ -241,7 +241,7 @@ namespace QuaviNix.ViewModels
                 {
                     if (float.TryParse(kvp.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float pointValue))
                     {
-                        var entry = new Microcharts.Entry((float)pointValue)
+                        var entry = new Microcharts.Entry(pointValue)
                         {
                             Color = SKColor.Parse("#D3B44E")
                         };
@@ -387,10 +387,8 @@ namespace QuaviNix.ViewModels
 
         void SetChartRange(object parameter)
         {
-            string setString = parameter as string;
             // The parameter must be a numeric string; null or non-numeric text throws here.
-            int setValue = int.Parse(setString);
-            ChartRange = setValue;
+            ChartRange = int.Parse(parameter as string);
         }
     }
 }

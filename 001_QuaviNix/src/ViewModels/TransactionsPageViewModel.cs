@@ -116,7 +116,7 @@ namespace QuaviNix.ViewModels
 			{
 				// A 404 from the blockchain service is treated as an address with no history, so
 				// no error message is sent.
-				if (e.ErrorInfo.IsServerError && (int)e.ErrorInfo.StatusCode == 404) {
+				if (e.ErrorInfo.IsServerError && e.ErrorInfo.StatusCode == System.Net.HttpStatusCode.NotFound) {
 					ThereAreNoTransactions = true;
 					return;
 				}

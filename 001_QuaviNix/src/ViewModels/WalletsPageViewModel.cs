@@ -175,8 +175,7 @@ namespace QuaviNix.ViewModels
 					if (!WalletErrorShowing)
 					{
 						WalletErrorShowing = true;
-						var errorMessage = AppResources.Wallet_ErrorWalletDetailsUnavailable;
-						MessagingCenter.Send(this, "GetWalletError", errorMessage);
+						MessagingCenter.Send(this, "GetWalletError", AppResources.Wallet_ErrorWalletDetailsUnavailable);
 					}
 				}
 			}

@@ -16,7 +16,7 @@ namespace QuaviNix.Views
             if (ticket is OpenNodeLNTicket)
             {
                 BindingContext = new ViewTicketPageViewModel();
-                (BindingContext as ViewTicketPageViewModel).Ticket = ticket as OpenNodeLNTicket;
+                (BindingContext as ViewTicketPageViewModel).Ticket = ticket;
             }
         }
     }

@@ -94,8 +94,7 @@ namespace QuaviNix.Views.CustomViews
 
         private void CopyButton_Clicked(object sender, EventArgs e)
         {
-            var textToCopy = QRText;
-            CrossClipboard.Current.SetText(textToCopy);
+            CrossClipboard.Current.SetText(QRText);
         }
 
         private void ShareButton_Clicked(object sender, EventArgs e)
